@@ -200,6 +200,13 @@ namespace AdvancedPing
                     hostActive[h] = true;
             }
 
+            // Rebind when columns were added, so that the grid picks them up.
+            if (dgResult.Columns.Count != pingTable.Columns.Count)
+            {
+                dgResult.DataSource = null;
+                dgResult.DataSource = pingTable;
+            }
+
             // Nothing to ping
             if (hosts.Count == 0) return;
 
@@ -725,6 +732,7 @@ namespace AdvancedPing
             pingTable.Rows.Clear();
             pingTable.Columns.Clear();
             pingTable.Columns.Add("DateTime");
+            dgResult.DataSource = null;
             dgResult.DataSource = pingTable;
             analytics.Clear();
             inflight.Clear();
