@@ -62,6 +62,8 @@ namespace AdvancedPing.Tests
 
         private DataGridView Results => Find<DataGridView>("dgResult");
 
+        private string[] ResultColumns => Results.Columns.Cast<DataGridViewColumn>().Select(c => c.Name).ToArray();
+
         private DataGridViewRow[] AnalyticsRows =>
             Find<DataGridView>("dgPingAnalytics").Rows.Cast<DataGridViewRow>().Where(r => !r.IsNewRow).ToArray();
 
@@ -135,8 +137,7 @@ namespace AdvancedPing.Tests
         {
             StartPing("127.0.0.1, localhost, bad_host!", 3);
 
-            Assert.Equal(new[] { "DateTime", "127.0.0.1", "localhost", "bad_host!" },
-                Results.Columns.Cast<DataGridViewColumn>().Select(c => c.Name));
+            Assert.Equal(new[] { "DateTime", "127.0.0.1", "localhost", "bad_host!" }, ResultColumns);
             Assert.InRange(Results.Rows.Count, 2, 4);
 
             var last = Results.Rows[Results.Rows.Count - 1];
@@ -213,13 +214,13 @@ namespace AdvancedPing.Tests
             Pump(1200);
 
             Assert.Equal(0, Results.Rows.Count);
-            Assert.Equal(new[] { "DateTime" }, Results.Columns.Cast<DataGridViewColumn>().Select(c => c.Name));
+            Assert.Equal(new[] { "DateTime" }, ResultColumns);
             Assert.Empty(AnalyticsRows);
             Assert.Equal("", Find<TextBox>("txtMultipleHost").Text);
             Assert.False(Find<Button>("btnMultiplePing").Enabled);
 
             StartPing("localhost", 2);
-            Assert.Equal(new[] { "DateTime", "localhost" }, Results.Columns.Cast<DataGridViewColumn>().Select(c => c.Name));
+            Assert.Equal(new[] { "DateTime", "localhost" }, ResultColumns);
         }
 
         [Fact]
@@ -266,7 +267,7 @@ namespace AdvancedPing.Tests
             Assert.Equal(Color.Khaki, last.Cells["localhost"].Style.BackColor);
             Assert.Equal(sent, Stat("localhost", "TotalSent"));
             Assert.StartsWith("Reply from", (string)last.Cells["127.0.0.1"].Value);
-            Assert.Equal(new[] { "DateTime", "127.0.0.1", "localhost" }, Results.Columns.Cast<DataGridViewColumn>().Select(c => c.Name));
+            Assert.Equal(new[] { "DateTime", "127.0.0.1", "localhost" }, ResultColumns);
 
             form.SetHostActive("localhost", true);
             Pump(2000);
