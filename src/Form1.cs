@@ -96,8 +96,8 @@ namespace AdvancedPing
 
             dgPingAnalytics.Dock = DockStyle.Fill;
             dgResult.Dock = DockStyle.Fill;
-            // AddRow takes the last grid row as the row it just added. That holds only while the
-            // grid has no new-row placeholder and stays unsorted.
+            // AddRow looks up the grid row bound to the row it just added, so every grid row must
+            // be bound: the grid has no new-row placeholder.
             dgResult.AllowUserToAddRows = false;
         }
 
@@ -347,7 +347,7 @@ namespace AdvancedPing
             b.FailCount++;
 
             // Exponential backoff: 2s, 4s, 8s, 16s, capped at 30s
-            int delayMs = Math.Min(30000, (int)Math.Pow(2, b.FailCount) * 1000);
+            int delayMs = (int)Math.Min(30000, Math.Pow(2, b.FailCount) * 1000);
 
             b.NextRetry = System.DateTime.Now.AddMilliseconds(delayMs);
         }
@@ -524,8 +524,8 @@ namespace AdvancedPing
             
             pingTable.Rows.Add(row);
 
-            //  Highlight NEW ROW cells (index of last row)
-            int newRowIndex = dgResult.Rows.Count - 1;
+            //  Highlight NEW ROW cells (index of the grid row bound to it, which a sort can move)
+            int newRowIndex = dgResult.Rows.Cast<DataGridViewRow>().First(r => ((DataRowView)r.DataBoundItem).Row == row).Index;
 
             foreach (string host in hosts)
             {
@@ -603,7 +603,7 @@ namespace AdvancedPing
 
             //  Auto-Scroll pings table
             if (dgResult.Rows.Count > 0)
-                dgResult.FirstDisplayedScrollingRowIndex = dgResult.Rows.Count - 1;
+                dgResult.FirstDisplayedScrollingRowIndex = newRowIndex;
 
             dgResult.AutoResizeColumns(DataGridViewAutoSizeColumnsMode.AllCells);
         }
@@ -925,6 +925,7 @@ namespace AdvancedPing
             // The dialog is modal, but it still pumps messages, so timer ticks keep running while
             // it is open.
             popup.ShowDialog(this);
+            popup.Dispose();
         }
 
         /// <summary>

@@ -163,6 +163,13 @@ namespace AdvancedPing.Tests
             Assert.Equal(2, Stat("::1", "ConsecutiveFailed"));
             Pump(1500);
             Assert.Equal(2, Column("::1").Count(c => c == "Ping failed."));
+
+            // As if 21 failures, about nine minutes down, had passed: the 22nd still backs off.
+            var state = ((System.Collections.IDictionary)typeof(Form1).GetField("backoff", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(form))["::1"];
+            state.GetType().GetField("FailCount").SetValue(state, 21);
+            state.GetType().GetField("NextRetry").SetValue(state, DateTime.MinValue);
+            Pump(4000);
+            Assert.Equal(3, Column("::1").Count(c => c == "Ping failed."));
         }
 
         [Fact]
