@@ -63,7 +63,7 @@ namespace AdvancedPing
             InitializeComponent();
 
             // Attach events
-            this.Load += new EventHandler(PingAdv_Load);
+            this.Load += new EventHandler(Form1_Load);
             txtMultipleHost.TextChanged += new EventHandler(txtMultipleHost_TextChanged);
 
             SetupAnalyticsGrid();
@@ -309,7 +309,7 @@ namespace AdvancedPing
             }
         }
 
-        private void PingAdv_Load(object sender, EventArgs e)
+        private void Form1_Load(object sender, EventArgs e)
         {
             btnMultiplePing.Enabled = false;
         }
