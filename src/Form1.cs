@@ -170,10 +170,8 @@ namespace AdvancedPing
             invalidHost.Clear();
 
             hosts = new List<string>();
-            foreach (var host in allHosts)
+            foreach (var h in allHosts)
             {
-                string h = host.Trim();
-
                 if (h.Length == 0) continue;
 
                 hosts.Add(h);
@@ -518,8 +516,7 @@ namespace AdvancedPing
             {
                 // The tick puts an entry in results and successMap for every host in the list, so
                 // these lookups do not miss.
-                string result = results[host];
-                row[host] = result;
+                row[host] = results[host];
             }
             
             pingTable.Rows.Add(row);
